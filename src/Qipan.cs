@@ -800,7 +800,8 @@ public class Qipan : MonoBehaviour
 
     public void ToggleSelectedQizi(CCQizi qizi)
     {
-        
+        qizi.bSelected = !qizi.bSelected;
+        qizi.SetToSelectedColor(qizi.bSelected);
     }
 
     public void UnselectAllQizi()

@@ -378,7 +378,8 @@ public class Qipan : MonoBehaviour
         float fWinCX = GetQipanCX();
         if (!IsScreenRotated())
         {
-            return fWinCX - GetBoardLeftLineX();
+            // The frame is centred, so the right line mirrors the left one.
+            return -GetBoardLeftLineX();
         }
         else
         {

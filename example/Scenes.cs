@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -95,7 +94,7 @@ public static class Scenes
 	public static void OnInput(string line)
 	{
 		string[] w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		float x = 0, y = 0;
+		float x, y;
 		bool open = options;
 		if (w.Length == 3 && w[0] == "click" && Number(w[1], out x) && Number(w[2], out y))
 		{

@@ -17,7 +17,6 @@ namespace UnityEngine
 	{
 		public float x, y, z;
 
-		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 

@@ -140,6 +140,7 @@ public static class Scenes
 		Qipan q = Qipan.instance;
 		var text = new System.Text.StringBuilder();
 		var bases = new SortedSet<string>();
+		float eyeZ = Camera.main.transform.position.z;
 		for (int iY = 1; iY <= q.YNUM; iY++)
 		{
 			for (int iX = 1; iX <= q.XNUM; iX++)
@@ -147,7 +148,7 @@ public static class Scenes
 				Vector3 p = q.GetPositionFromXY(iX, iY);
 				RaycastHit hit;
 				string cell = " . ";
-				if (Physics.Raycast(new Ray(new Vector3(p.x, p.y, Camera.main.transform.position.z), Vector3.forward), out hit))
+				if (Physics.Raycast(new Ray(new Vector3(p.x, p.y, eyeZ), Vector3.forward), out hit))
 				{
 					Qizi2D tile = hit.transform.GetComponent<Qizi2D>();
 					SpriteRenderer face = tile.qiziFace.GetComponent<SpriteRenderer>();

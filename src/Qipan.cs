@@ -433,9 +433,9 @@ public class Qipan : MonoBehaviour
         Vector3 pos = GetPositionFromiPos(iPos);
 
 		GameObject pref = (GameObject)Resources.Load("MahjongTiles/Prefabs/Bams/Bam_1", typeof(GameObject));
-        GameObject myObject = Instantiate(pref, pos, Quaternion.identity) as GameObject;
+        GameObject myObject = Instantiate(pref, pos, Quaternion.identity);
 		myObject.transform.rotation = Quaternion.Euler(0, 180, 0);
-		myObject.transform.localScale = new Vector3 (fScaleQizi, fScaleQizi, fScaleQizi);;
+		myObject.transform.localScale = new Vector3 (fScaleQizi, fScaleQizi, fScaleQizi);
         return myObject;
     }
 
@@ -461,7 +461,7 @@ public class Qipan : MonoBehaviour
     {
 
         Vector3 pos = GetPositionFromiPos(iPos);
-        GameObject myObject = (GameObject)Instantiate(prefQizi2D, pos, Quaternion.identity);
+        GameObject myObject = Instantiate(prefQizi2D, pos, Quaternion.identity);
 		Vector3 s = new Vector3 (fScaleQizi, fScaleQizi, fScaleQizi);
 		myObject.transform.localScale = s;
         return myObject;
@@ -662,8 +662,8 @@ public class Qipan : MonoBehaviour
             int[,] v = { { 0, 110, 137 }, { 1, 86, 106 }, { 2, 48, 6 }, { 3, 109, 63 }, { 4, 117, 143 }, { 5, 39, 39 }, { 6, 2, 22 }, { 7, 40, 125 }, { 8, 105, 15 }, { 9, 53, 84 }, { 10, 43, 23 }, { 11, 95, 129 }, { 12, 67, 98 }, { 13, 97, 91 }, { 14, 119, 73 }, { 15, 8, 26 }, { 16, 99, 38 }, { 17, 80, 80 }, { 18, 129, 67 }, { 19, 49, 111 }, { 20, 96, 60 }, { 21, 51, 35 }, { 22, 6, 110 }, { 23, 10, 128 }, { 24, 26, 117 }, { 25, 60, 130 }, { 26, 15, 24 }, { 27, 124, 132 }, { 28, 138, 33 }, { 29, 68, 87 }, { 30, 98, 37 }, { 31, 128, 81 }, { 32, 59, 141 }, { 33, 28, 102 }, { 34, 46, 83 }, { 35, 21, 101 }, { 36, 65, 68 }, { 37, 30, 56 }, { 38, 16, 97 }, { 39, 5, 5 }, { 40, 41, 7 }, { 41, 127, 40 }, { 42, 111, 135 }, { 43, 112, 10 }, { 44, 72, 89 }, { 45, 106, 139 }, { 46, 74, 34 }, { 47, 131, 123 }, { 48, 73, 2 }, { 49, 70, 19 }, { 50, 84, 62 }, { 51, 120, 21 }, { 52, 143, 134 }, { 53, 71, 9 }, { 54, 118, 59 }, { 55, 63, 100 }, { 56, 37, 75 }, { 57, 140, 71 }, { 58, 64, 108 }, { 59, 54, 32 }, { 60, 20, 25 }, { 61, 125, 119 }, { 62, 50, 124 }, { 63, 3, 55 }, { 64, 108, 58 }, { 65, 115, 36 }, { 66, 101, 118 }, { 67, 18, 12 }, { 68, 36, 29 }, { 69, 121, 82 }, { 70, 92, 49 }, { 71, 57, 53 }, { 72, 102, 44 }, { 73, 14, 48 }, { 74, 123, 46 }, { 75, 56, 121 }, { 76, 83, 93 }, { 77, 104, 107 }, { 78, 135, 138 }, { 79, 132, 109 }, { 80, 17, 17 }, { 81, 31, 140 }, { 82, 69, 122 }, { 83, 34, 76 }, { 84, 9, 50 }, { 85, 122, 113 }, { 86, 88, 1 }, { 87, 29, 131 }, { 88, 134, 86 }, { 89, 44, 127 }, { 90, 91, 112 }, { 91, 13, 90 }, { 92, 113, 70 }, { 93, 76, 115 }, { 94, 130, 105 }, { 95, 107, 11 }, { 96, 100, 20 }, { 97, 38, 13 }, { 98, 12, 30 }, { 99, 133, 16 }, { 100, 55, 96 }, { 101, 35, 66 }, { 102, 33, 72 }, { 103, 126, 142 }, { 104, 136, 77 }, { 105, 94, 8 }, { 106, 1, 45 }, { 107, 77, 95 }, { 108, 58, 64 }, { 109, 79, 3 }, { 110, 22, 0 }, { 111, 19, 42 }, { 112, 90, 43 }, { 113, 85, 92 }, { 114, 116, 133 }, { 115, 93, 65 }, { 116, 139, 114 }, { 117, 24, 4 }, { 118, 66, 54 }, { 119, 61, 14 }, { 120, 142, 51 }, { 121, 75, 69 }, { 122, 82, 85 }, { 123, 47, 74 }, { 124, 62, 27 }, { 125, 7, 61 }, { 126, 141, 103 }, { 127, 89, 41 }, { 128, 23, 31 }, { 129, 11, 18 }, { 130, 25, 94 }, { 131, 87, 47 }, { 132, 27, 79 }, { 133, 114, 99 }, { 134, 52, 88 }, { 135, 42, 78 }, { 136, 137, 104 }, { 137, 0, 136 }, { 138, 78, 28 }, { 139, 45, 116 }, { 140, 81, 57 }, { 141, 32, 126 }, { 142, 103, 120 }, { 143, 4, 52 } };
 			for (int i = 0; i < 144; i++)
             {
-                iRandomToNatural[i] = (int)v[i, 1];
-                iNaturalToRandom[i] = (int)v[i, 2];
+                iRandomToNatural[i] = v[i, 1];
+                iNaturalToRandom[i] = v[i, 2];
             }
         }
     }

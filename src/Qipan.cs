@@ -188,8 +188,7 @@ public class Qipan : MonoBehaviour
     {
         // Turns the banner's share of the screen height into world units; a 52-point banner on a
         // 1040-point screen with a height of 10 comes to 0.5.
-        float fBanner = GetBannerHeightOfScreen() / (Screen.height / iPhoneScale) * GetQipanCY();
-        return fBanner;
+        return GetBannerHeightOfScreen() / (Screen.height / iPhoneScale) * GetQipanCY();
     }
 
     public float GetIntervalCX()
@@ -208,8 +207,7 @@ public class Qipan : MonoBehaviour
 		float h = rt.rect.height;
         // Only orthographicSize is used here rather than the full view height, so the result is
         // half of the height's screen share.
-        float ftoolbar = (h + ANIMALBOARD / 2) * Camera.main.orthographicSize  * iPhoneScale / Screen.height;
-        return ftoolbar;
+        return (h + ANIMALBOARD / 2) * Camera.main.orthographicSize  * iPhoneScale / Screen.height;
     }
     public float GetBannerOnlyHeight()
     {
@@ -223,11 +221,9 @@ public class Qipan : MonoBehaviour
 
     public void SetQiziCXCY()
     {
-        GameObject myObject = null;
-
         // Builds one throwaway tile to measure its renderer bounds at scale 1; the tile prefab
         // needs at least one Renderer.
-        myObject = Instantiate<GameObject>(prefQizi2D);
+        GameObject myObject = Instantiate(prefQizi2D);
         Renderer[] rs = myObject.GetComponentsInChildren<Renderer>();
         Vector3 extent = rs[0].bounds.size;
         _qizi_cx = extent.x;
@@ -292,8 +288,7 @@ public class Qipan : MonoBehaviour
 		}
 			
 		Vector3 p = GetXYFromiPosition(iPos);
-		Vector3 position = GetPositionFromXY(p.x, p.y);
-		return position;
+		return GetPositionFromXY(p.x, p.y);
 
 	}
 
@@ -302,28 +297,23 @@ public class Qipan : MonoBehaviour
         int iZdepth = 0;
         if (MyPosition <= 0)
         {
-            int iXBoard = 0;
-            int iYBoard = 0;
             // For non-positive positions, 0 maps to column XNUM in row 0 and -1 to column XNUM-1.
-            iYBoard = -(-MyPosition) / this.XNUM;
-            iXBoard = this.XNUM - (-MyPosition) % this.XNUM;
+            int iYBoard = -(-MyPosition) / this.XNUM;
+            int iXBoard = this.XNUM - (-MyPosition) % this.XNUM;
             return new Vector3(iXBoard, iYBoard, iZdepth);
         }
         else
         {
-            int iXBoard = 0;
-            int iYBoard = 0;
             // Positive positions are 1-based and row-major; with XNUM 12, position 13 is x=1, y=2.
-            iYBoard = (MyPosition - 1) / this.XNUM + 1;
-            iXBoard = (MyPosition - 1) % this.XNUM + 1;
+            int iYBoard = (MyPosition - 1) / this.XNUM + 1;
+            int iXBoard = (MyPosition - 1) % this.XNUM + 1;
             return new Vector3(iXBoard, iYBoard, iZdepth);
         }
     }
 
     public int GetiPositionFromXY(int x, int y)
     {
-        int iPos = (y - 1) * XNUM + x;
-        return iPos;
+        return (y - 1) * XNUM + x;
     }
 
     public float GetBoardBottomLineY()
@@ -337,8 +327,7 @@ public class Qipan : MonoBehaviour
                 - GetIntervalCY() * (YNUM + NTopRows - 1)) / 2;
             // Centres the grid vertically in the space left over after the banner and toolbar,
             // then moves it up by the toolbar height.
-            float f = -fWinCY / 2 + cy + GetToolBarHeight();
-            return f;
+            return -fWinCY / 2 + cy + GetToolBarHeight();
 
         }
         else
@@ -352,19 +341,16 @@ public class Qipan : MonoBehaviour
     {
 		float bottomY = GetBoardBottomLineY ();
 		float diffY = GetQiziCY () * fScaleQizi * this.YNUM + GetIntervalCY () * (this.YNUM - 1);
-        float f =  bottomY + diffY;
-        return f;
+        return bottomY + diffY;
     }
 
     public float GetBoardLeftLineX()
     {
-        float f = 0.0f;
         float fWinCX = GetQipanCX();
         if (!IsScreenRotated())
         {
             float fBoardCX = GetQiziCX() * fScaleQizi * XNUM + GetIntervalCX() * (XNUM - 1);
-            f = -fWinCX / 2 + ((fWinCX - fBoardCX) / 2);
-            return f;
+            return -fWinCX / 2 + ((fWinCX - fBoardCX) / 2);
 
         }
         else
@@ -402,13 +388,11 @@ public class Qipan : MonoBehaviour
 
         float iXLeftBK = GetBoardLeftLineX();
         float iYTopBK = GetBoardTopLineY();
-        float fx = 0.0f;
-        float fy = 0.0f;
         float f = iXLeftBK + interval_cx;
-        fx = cx / 2 + (cx + interval_cx) * (iXBoard - 1);
+        float fx = cx / 2 + (cx + interval_cx) * (iXBoard - 1);
         // Rows are counted from the top line down, so y=1 is the top row and each following row
         // sits one tile height lower.
-        fy = iYTopBK - cy / 2 - (cy + interval_cy) * (iYBoard - 1);
+        float fy = iYTopBK - cy / 2 - (cy + interval_cy) * (iYBoard - 1);
 
         fx += f;
         return new Vector3(fx, fy + sizeMove, QIZI_HEIGHT);
@@ -418,13 +402,10 @@ public class Qipan : MonoBehaviour
 
 	public string GetQiziPng(int iRedBlack,int iOrder,int iSub)
     {
-        string s = null;
-
 		// Nine names per colour: colour 2, order 3 gives index 11. iSub is not used, so all four
 		// copies share one name.
 		int index = (iRedBlack - 1) * 9 + iOrder - 1;
-		s = App.arrayMahjongName[index];
-        return s;
+		return App.arrayMahjongName[index];
     }
 
     public GameObject CreateQiziObject(int iPos)
@@ -445,10 +426,7 @@ public class Qipan : MonoBehaviour
 		var qizi = qiziGameObj.GetComponent<CCQizi>();
 
 		// Throws if fname is not among the loaded sprite names.
-		var sp1 = spritesDicQizi[fname];
-		var faceSprite = qizi.qiziFaceSprite;
-		var faceSpriteRenderer = faceSprite.GetComponent<SpriteRenderer>();
-		faceSpriteRenderer.sprite = sp1;
+		qizi.qiziFaceSprite.GetComponent<SpriteRenderer>().sprite = spritesDicQizi[fname];
 		ChangeOneQiziBackground(qizi, GetCurrentBackgroundIndex());
 
         qizi.SetQiziTheGameObject(qiziGameObj);
@@ -462,8 +440,7 @@ public class Qipan : MonoBehaviour
 
         Vector3 pos = GetPositionFromiPos(iPos);
         GameObject myObject = Instantiate(prefQizi2D, pos, Quaternion.identity);
-		Vector3 s = new Vector3 (fScaleQizi, fScaleQizi, fScaleQizi);
-		myObject.transform.localScale = s;
+		myObject.transform.localScale = new Vector3 (fScaleQizi, fScaleQizi, fScaleQizi);
         return myObject;
     }
 
@@ -945,8 +922,7 @@ public class Qipan : MonoBehaviour
         string skey = "key" + iTag.ToString();
         if (PlayerPrefs.HasKey(skey))
         {
-            int i = PlayerPrefs.GetInt(skey);
-            return i;
+            return PlayerPrefs.GetInt(skey);
         }
         else
         {
@@ -977,8 +953,7 @@ public class Qipan : MonoBehaviour
 
     public int GetCurrentBackgroundIndex()
     {
-        int iIndex = GetSwitchValue(Switch_Key._iSwitchBackgroundIndex, this.iBackgroundDefaultIndex);
-        return iIndex;
+        return GetSwitchValue(Switch_Key._iSwitchBackgroundIndex, this.iBackgroundDefaultIndex);
     }
 
     public void OnClickChangeBackgroundColor()
@@ -1016,10 +991,7 @@ public class Qipan : MonoBehaviour
         {
 			// No bounds check is made, so a stored index at or above iBackgroundTotalNum can go
 			// past the end of the array.
-			var baseSprite = spriteArrayQizi [iBackgroundStartIndex + iIndex];
-			var basesprite = qizi.qiziBaseSprite;
-			var spriteRenderer = basesprite.GetComponent<SpriteRenderer>();
-			spriteRenderer.sprite = baseSprite;
+			qizi.qiziBaseSprite.GetComponent<SpriteRenderer>().sprite = spriteArrayQizi [iBackgroundStartIndex + iIndex];
         }
     }
 }

@@ -400,11 +400,11 @@ public class Qipan : MonoBehaviour
 
 
 
-	public string GetQiziPng(int iRedBlack,int iOrder,int iSub)
+	public string GetQiziPng(int iColor,int iOrder,int iSub)
     {
 		// Nine names per colour: colour 2, order 3 gives index 11. iSub is not used, so all four
 		// copies share one name.
-		int index = (iRedBlack - 1) * 9 + iOrder - 1;
+		int index = (iColor - 1) * 9 + iOrder - 1;
 		return App.arrayMahjongName[index];
     }
 
@@ -456,16 +456,14 @@ public class Qipan : MonoBehaviour
    
     public void ZhunbeiKongPaiForMM()
     {
-        int red = 1;
-        int blue = 4;
-        int black = 4;
+        int iColorNum = 4;
+        int iSubNum = 4;
         int iMyPos = 0;
-		for (int iR = 1; iR <= blue; iR++)
+		for (int iColor = 1; iColor <= iColorNum; iColor++)
         {
-            red = iR;
 			for (int iO = 1; iO <= 9; iO++)
             {
-				for (int iS4 = 1; iS4 <= black; iS4++)
+				for (int iS4 = 1; iS4 <= iSubNum; iS4++)
                 {
                     iMyPos++;
 					// The loop makes up to 4×9×4 = 144 tiles and stops once TNUM are made, so a
@@ -474,15 +472,14 @@ public class Qipan : MonoBehaviour
                     {
                         return;
                     }
-                    int iOrder = iO;
-					string vName = GetQiziPng(red, iOrder, iS4);
+					string vName = GetQiziPng(iColor, iO, iS4);
 					CCQizi qizi = CreateQiziForMajong(iMyPos, vName);
 					qizi.transform.parent = this.boardMain.transform;
 
                     qizi.fScale = fScaleQizi;
                     qizi.iPosition = iMyPos;
                     qizi.iOrder = iO;
-                    qizi.iColor = red;
+                    qizi.iColor = iColor;
                     qizi.iArrayIndex = arrayQizi.Count;
                     qizi.iSub = iS4;
                     arrayQizi.Add(qizi);
@@ -501,16 +498,14 @@ public class Qipan : MonoBehaviour
 
     public void ZhunbeiKongPaiForMahjong()
     {
-        int red = 1;
-        int blue = 4;
-        int black = 4;
+        int iColorNum = 4;
+        int iSubNum = 4;
         int iMyPos = 0;
-        for (int iR = 1; iR <= blue; iR++)
+        for (int iColor = 1; iColor <= iColorNum; iColor++)
         {
-            red = iR;
             for (int iO = 1; iO <= 9; iO++)
             {
-                for (int iS4 = 1; iS4 <= black; iS4++)
+                for (int iS4 = 1; iS4 <= iSubNum; iS4++)
                 {
                     iMyPos++;
                     if (iMyPos > TNUM)
@@ -518,15 +513,14 @@ public class Qipan : MonoBehaviour
                         return;
                     }
 
-                    int iOrder = iO;
-                    string vName = GetQiziPng(red, iOrder, iS4);
+                    string vName = GetQiziPng(iColor, iO, iS4);
                     CCQizi qizi = CreateQiziForMajong(iMyPos, vName);
                     qizi.transform.parent = this.boardMain.transform;
 
                     qizi.fScale = fScaleQizi;
                     qizi.iPosition = iMyPos;
                     qizi.iOrder = iO;
-                    qizi.iColor = red;
+                    qizi.iColor = iColor;
                     qizi.iArrayIndex = arrayQizi.Count;
                     qizi.iSub = iS4;
                     arrayQizi.Add(qizi);

@@ -95,7 +95,7 @@ public class Qipan : MonoBehaviour
 		
 	private void SetDeviceScreenScaler()
 	{
-		if (Screen.width >= 640)
+		if (Screen.width >= fCanvaResolutionWidth)
 		{
 			iPhoneScale = 2.0f;
 		}
